@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class BaseCameraScript : MonoBehaviour {
+
+	public RectTransform rtGamepad;
+
+	public void Start () {
+		Camera c = GetComponent<Camera> ();
+		Transform trans = GetComponent<Transform> ();
+
+		float currentRate = (float)Screen.width / (float)Screen.height;
+		float tagetRate = (float)GameManagerScript.NATIVE_WIDTH / (float)GameManagerScript.NATIVE_HEIGHT;
+		float tagetRateDelta = currentRate / tagetRate;
+		c.orthographicSize = (float)GameManagerScript.NATIVE_HEIGHT / tagetRateDelta / 2 / GameManagerScript.PIXEL_PER_UNIT;
+		float UIY = GameManagerScript.NATIVE_HEIGHT / GameManagerScript.PIXEL_PER_UNIT;
+		float cameraYOffsetNow = c.orthographicSize * 2f - UIY;
+		float cameraYOffsetTotal = -(cameraYOffsetNow / 2f);
+		trans.position = new Vector3 (trans.position.x, trans.position.y + cameraYOffsetTotal, trans.position.z);
+		rtGamepad.sizeDelta = new Vector2 (0, -cameraYOffsetTotal * 2 * (int)GameManagerScript.PIXEL_PER_UNIT);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BubbleScript : MonoBehaviour {
+
+  public float force = 0.0f;
+
+}

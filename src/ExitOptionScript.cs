@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitOptionScript : OptionScript {
+
+	public override bool action () {
+		Application.Quit ();
+		return false;
+	}
+}

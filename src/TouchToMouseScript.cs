@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TouchToMouseScript : MonoBehaviour {
+	void Update () {
+	}
+}
