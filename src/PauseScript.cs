@@ -39,6 +39,7 @@ public class PauseScript : MonoBehaviour {
 		if (!inputDelay) {
 			if(SingletonScript<InputManagerScript>.Instance.Startb) {
 				paused = !paused;
+				StartCoroutine(coroutineInputDelay());
 
 				sr.enabled = paused;
 				// A timeScale of 0 halts physics and scaled-time waits elsewhere, such as the shot
