@@ -75,7 +75,7 @@ public class Level {
 	}
 
 	// The prefabs and the managers that the game keeps for its whole run, on a clean engine.
-	public static void Managers() {
+	public static void Managers(GameManagerScript.AppType appType = GameManagerScript.AppType.PC) {
 		Host.Clear();
 		prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
@@ -104,7 +104,7 @@ public class Level {
 		PoolManagerScript pool = Manager<PoolManagerScript>("PoolManager");
 		pool.pools = new[] { scoreBonus, cardBonus, keyBonus, blast, cardShot }.Select(p => new PoolManagerScript.Pool { psPrefab = p.GetComponent<PoolerScript>(), count = 4 }).ToArray();
 		GameManagerScript gm = Manager<GameManagerScript>("GameManager");
-		gm.appType = GameManagerScript.AppType.PC;
+		gm.appType = appType;
 		gm.usedGlobalsNames = new string[8];
 		gm.startPlayerMaxLives = 3;
 		gm.startPlayerLives = 3;

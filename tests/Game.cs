@@ -7,8 +7,10 @@ using UnityEngine;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class Game {
+	protected readonly string prefsPath = Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid());
+
 	protected Game() {
-		PlayerPrefs.Open(Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid()));
+		PlayerPrefs.Open(prefsPath);
 		UnityEngine.Random.InitState(7);
 		Host.Clear();
 	}
@@ -18,5 +20,37 @@ public abstract class Game {
 		Level.Hold(inputs.Split('+'));
 		Host.Step(frames);
 		Level.Hold(new string[0]);
+	}
+}
+
+public abstract class MenuGame : Game {
+	protected static PanelFIFOScript Panel() {
+		GameObject go = new GameObject("Panel");
+		go.AddComponent<UnityEngine.UI.Image>();
+		go.AddComponent<Animator>();
+		return go.AddComponent<PanelFIFOScript>();
+	}
+
+	// An inactive menu with its cursor; options are added below it, then the menu is activated.
+	protected static OptionsScript Menu(Transform parent = null) {
+		GameObject root = Level.Make("Menu", parent, 0, 0);
+		root.SetActive(false);
+		OptionsScript os = root.AddComponent<OptionsScript>();
+		os.goCursor = Level.Make("Cursor", root.transform, -1, 0);
+		Level.Show(os.goCursor);
+		os.acOptionChange = new AudioClip("change");
+		os.acOptionPress = new AudioClip("press");
+		return os;
+	}
+
+	protected static T Option<T>(OptionsScript menu, float y) where T : OptionScript, new() {
+		GameObject go = Level.Make(typeof(T).Name, menu.transform, 0, y);
+		Level.Show(go);
+		go.AddComponent<Animator>();
+		return go.AddComponent<T>();
+	}
+
+	protected static System.Collections.Generic.List<AudioClip> Sounds() {
+		return SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>().oneShots;
 	}
 }
