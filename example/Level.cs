@@ -187,7 +187,7 @@ public class Level {
 		}
 		sms.goKeyFlag = keyFlag;
 		sms.cardShotFlagAnimator = Make("CardShotFlag", go.transform, 4, 13).AddComponent<Animator>();
-		Text[] texts = new[] { "Score", "ScoreBack", "BigLives", "BigLivesBack" }.Select(n => Make(n, go.transform, 10, 13).AddComponent<Text>()).ToArray();
+		Text[] texts = new[] { "ScoreText", "ScoreTextBack", "BigLivesText", "BigLivesTextBack" }.Select(n => Make(n, go.transform, 10, 13).AddComponent<Text>()).ToArray();
 		sms.scoreText = texts[0];
 		sms.scoreTextBack = texts[1];
 		sms.bigLivesText = texts[2];

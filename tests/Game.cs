@@ -2,6 +2,7 @@
 // its own saves and a fixed random seed.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,17 @@ public abstract class Game {
 		Level.Hold(inputs.Split('+'));
 		Host.Step(frames);
 		Level.Hold(new string[0]);
+	}
+
+	protected static GameObject[] Active(string name) {
+		return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
+	}
+
+	// A prefab kept with the example's prefabs, inactive until copied.
+	protected static GameObject Prefab(string name) {
+		GameObject go = Level.Make(name, Level.prefabs.transform, 0, 0);
+		Level.Show(go);
+		return go;
 	}
 }
 
