@@ -26,10 +26,6 @@ public class BlinkScript : MonoBehaviour {
 	}
 
 	public void startBlinking(BlinkParamsScript blinkParams) {
-		// The current local position is saved as the base for a quake and for restoring it if one
-		// is cut short.
-		originalLocalPosition = objectTransform.localPosition;
-
 		switch(blinkParams.blinkType) {
 		case BlinkType.NONE:
 			break;
@@ -122,6 +118,7 @@ public class BlinkScript : MonoBehaviour {
 			yield return new WaitForSeconds(secondWait);
 		}
 		objectTransform.localPosition = originalLocalPosition;
+		coroutineQuakeObject = null;
 	}
 	
 	/// <summary>
