@@ -198,14 +198,14 @@ public class Level {
 
 	static GameObject Player(Transform parent, Level l) {
 		GameObject go = Make("Player", parent, 2, 1.5f);
-		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<Rigidbody2D>().gravityScale = 4;
 		Box(go, 0.75f, 1, false);
 		go.AddComponent<Animator>();
 		Show(go);
 		go.AddComponent<BlinkScript>();
 		PlayerMoveScript pms = go.AddComponent<PlayerMoveScript>();
 		pms.moveForce = 20;
-		pms.jumpForce = 400;
+		pms.jumpForce = 500;
 		pms.xVelMax = 4;
 		pms.yVelMax = 12;
 		pms.slotMachineScript = l.slotMachine;

@@ -253,15 +253,15 @@ public class EnemyTests : Game {
 	[Fact]
 	public void OneWayPlatformsLetBodiesPassFromBelowAndStandOnTop() {
 		Level l = StartWith(out GameObject body);
-		GameObject platform = Block("OneWays", 2, 3, 2, 0.2f);
+		GameObject platform = Block("OneWays", 2, 2.1f, 2, 0.15f);
 		platform.AddComponent<OneWayScript>().player = l.player;
 		Host.Step(2);
 		Press("Jump");
 		Host.Step(150);
-		Assert.Equal(3.6f, l.player.transform.position.y, 2);
+		Assert.Equal(2.675f, l.player.transform.position.y, 3);
 		Press("Jump");
 		Host.Step(5);
-		Assert.True(l.player.transform.position.y > 3.7f);
+		Assert.True(l.player.transform.position.y > 2.7f);
 
 		GameObject tagged = Block("Tagged", 10, 3, 2, 0.2f);
 		tagged.tag = "OneWayTag";

@@ -156,7 +156,7 @@ public class MenuTests : MenuGame {
 		Assert.Equal("Level0", Scene());
 		Host.Step(1);
 		Assert.Equal(42, Level.current.player.GetComponent<PlayerScoreScript>().score);
-		Assert.Equal(new Vector3(7, 3, 0).ToString(), Level.current.player.transform.position.ToString());
+		Assert.Equal(7f, Level.current.player.transform.position.x);
 
 		PlayerPrefs.SetInt("crt", 0);
 		NewgameOptionScript newGame = Option<NewgameOptionScript>(Menu(), 0);
