@@ -122,10 +122,10 @@ namespace UnityEngine {
 		internal static void Step() {
 			List<BoxCollider2D> all = Colliders().ToList();
 			foreach (Rigidbody2D body in Host.Active<Rigidbody2D>()) {
-				if (body.isKinematic || !body.gameObject.activeInHierarchy) continue;
+				if (body.isKinematic) continue;
 				body.velocity.y += GRAVITY * body.gravityScale * Host.FRAME_SECONDS;
 				List<BoxCollider2D> own = all.Where(c => !c.isTrigger && BodyOf(c) == body).ToList();
-				List<BoxCollider2D> others = all.Where(c => !c.isTrigger && c.gameObject.activeInHierarchy && BodyOf(c) != body).ToList();
+				List<BoxCollider2D> others = all.Where(c => !c.isTrigger && BodyOf(c) != body).ToList();
 				Move(body, own, others, 0);
 				Move(body, own, others, 1);
 			}
