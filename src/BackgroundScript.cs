@@ -64,8 +64,8 @@ public class BackgroundScript : MonoBehaviour {
 			
 			// Near the left and right map edges, the input is frozen where the camera stops, so
 			// the layers hold still along with the camera.
-			if (posx < cameraScript.XUnits / 2) {
-				x = cameraScript.XUnits / 2 * layerXFactors[i];
+			if (posx < cameraScript.mapX + cameraScript.XUnits / 2) {
+				x = (cameraScript.mapX + cameraScript.XUnits / 2) * layerXFactors[i];
 			}
 			
 			float middleX = cameraScript.mapX + cameraScript.mapWidth - cameraScript.XUnits / 2;

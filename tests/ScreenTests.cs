@@ -65,6 +65,10 @@ public class ScreenTests : Game {
 		l.player.transform.position = new Vector3(30, 1.5f, 0);
 		Host.Step(1);
 		Assert.Equal(new[] { 25f, 15, 35 }, layers.Select(t => t.position.x));
+		l.cameraScript.mapX = 10;
+		l.player.transform.position = new Vector3(12, 1.5f, 0);
+		Host.Step(1);
+		Assert.Equal(8f, layers[0].position.x);
 	}
 
 	[Fact]
