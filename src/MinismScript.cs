@@ -95,7 +95,7 @@ public class MinismScript : MonoBehaviour {
 
         BonusScript bs = prefabBonus.GetComponent<BonusScript>();
         bool isKey = bs && bs.type == BonusScript.BonusType.Key;
-        bool blockBonus = isKey && (goCurrentKey != null || bssCurrent.blockKey);
+        bool blockBonus = isKey && ((goCurrentKey != null && goCurrentKey.activeInHierarchy) || bssCurrent.blockKey);
 
         Vector3 spawnPosition = spawnPointTransform.position;
         if (blockBonus) {

@@ -181,6 +181,11 @@ public class PickupTests : Game {
 		Host.Step(80);
 		Assert.Single(Active("BlockBlast"));
 		Assert.Single(Active("Key"));
+		key.GetComponent<DeathScript>().death();
+		pss.score = 5;
+		Press("Shot");
+		Host.Step(80);
+		Assert.Single(Active("Key"));
 
 		l.player.transform.position = new Vector3(10, 1.5f, 0);
 		Host.Step(1);
