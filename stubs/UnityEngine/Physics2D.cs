@@ -115,8 +115,9 @@ namespace UnityEngine {
 			return null;
 		}
 
-		static bool Overlap(float[] a, float[] b, int axis) {
-			return a[axis] < b[axis + 2] && b[axis] < a[axis + 2];
+		// The boxes' spans on an axis overlap by more than -margin.
+		static bool Overlap(float[] a, float[] b, int axis, float margin) {
+			return a[axis] < b[axis + 2] + margin && b[axis] < a[axis + 2] + margin;
 		}
 
 		internal static void Step() {
@@ -139,9 +140,8 @@ namespace UnityEngine {
 			foreach (BoxCollider2D a in own) {
 				float[] A = Box(a, 0);
 				foreach (BoxCollider2D b in others) {
-					float[] B = Box(b, -EPSILON);
-					if (GetIgnoreCollision(a, b) || !Overlap(A, B, 1 - axis)) continue;
-					B = Box(b, 0);
+					float[] B = Box(b, 0);
+					if (GetIgnoreCollision(a, b) || !Overlap(A, B, 1 - axis, -EPSILON)) continue;
 					if (d > 0 && A[axis + 2] <= B[axis] + EPSILON) allowed = Math.Min(allowed, Math.Max(0, B[axis] - A[axis + 2]));
 					if (d < 0 && A[axis] >= B[axis + 2] - EPSILON) allowed = Math.Max(allowed, Math.Min(0, B[axis + 2] - A[axis]));
 				}
@@ -161,8 +161,8 @@ namespace UnityEngine {
 				for (int j = i + 1; j < all.Count; j++) {
 					Rigidbody2D ba = BodyOf(all[i]), bb = BodyOf(all[j]);
 					if (ba == bb || GetIgnoreCollision(all[i], all[j])) continue;
-					float[] A = Box(all[i], EPSILON), B = Box(all[j], 0);
-					if (Overlap(A, B, 0) && Overlap(A, B, 1)) now.Add((all[i], all[j]));
+					float[] A = Box(all[i], 0), B = Box(all[j], 0);
+					if (Overlap(A, B, 0, EPSILON) && Overlap(A, B, 1, EPSILON)) now.Add((all[i], all[j]));
 				}
 			}
 			foreach ((Collider2D a, Collider2D b) in now) {
