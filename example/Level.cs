@@ -138,10 +138,7 @@ public class Level {
 		l.cameraScript = cam.AddComponent<CameraScript>();
 		l.cameraScript.rtGamepad = Make("Gamepad", cam.transform, 6, 0).AddComponent<RectTransform>();
 
-		GameObject panel = Make("Panel", cam.transform, 6, 7);
-		panel.AddComponent<Image>();
-		panel.AddComponent<Animator>();
-		l.panel = panel.AddComponent<PanelFIFOScript>();
+		l.panel = Panel(cam.transform);
 
 		l.bonusSet = Make("BonusSet0", root.transform, 0, 0).AddComponent<BonusSetScript>();
 		l.bonusSet.bonuses = new[] { scoreBonus, cardBonus, keyBonus };
@@ -162,6 +159,14 @@ public class Level {
 		l.cameraScript.playerTransform = l.player.transform;
 		root.SetActive(true);
 		return l;
+	}
+
+	// The fade panel that scene changes go through.
+	public static PanelFIFOScript Panel(Transform parent) {
+		GameObject go = Make("Panel", parent, 6, 7);
+		go.AddComponent<Image>();
+		go.AddComponent<Animator>();
+		return go.AddComponent<PanelFIFOScript>();
 	}
 
 	static SlotMachineScript SlotMachine(Transform parent, BonusSetScript bonusSet) {

@@ -16,6 +16,13 @@ public abstract class Game {
 		Host.Clear();
 	}
 
+	// The example level after its first frames, when every Start has run.
+	protected static Level StartLevel() {
+		Level.Start();
+		Host.Step(2);
+		return Level.current;
+	}
+
 	// Holds the inputs for the given frames, then lets go.
 	protected static void Press(string inputs, int frames = 1) {
 		Level.Hold(inputs.Split('+'));
@@ -36,13 +43,6 @@ public abstract class Game {
 }
 
 public abstract class MenuGame : Game {
-	protected static PanelFIFOScript Panel() {
-		GameObject go = new GameObject("Panel");
-		go.AddComponent<UnityEngine.UI.Image>();
-		go.AddComponent<Animator>();
-		return go.AddComponent<PanelFIFOScript>();
-	}
-
 	// An inactive menu with its cursor; options are added below it, then the menu is activated.
 	protected static OptionsScript Menu(Transform parent = null) {
 		GameObject root = Level.Make("Menu", parent, 0, 0);

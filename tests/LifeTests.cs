@@ -4,12 +4,6 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LifeTests : Game {
-	static Level StartLevel() {
-		Level.Start();
-		Host.Step(2);
-		return Level.current;
-	}
-
 	static T Spawn<T>(string name, float x, float y, bool trigger) where T : MonoBehaviour, new() {
 		GameObject go = Level.Make(name, null, x, y);
 		go.SetActive(false);

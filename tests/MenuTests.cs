@@ -60,7 +60,7 @@ public class MenuTests : MenuGame {
 
 		GameObject enter = new GameObject("Enter");
 		enter.SetActive(false);
-		enter.AddComponent<EnterManagerScript>().pffs = Panel();
+		enter.AddComponent<EnterManagerScript>().pffs = Level.Panel(null);
 		enter.SetActive(true);
 		Host.scene = "Enter";
 		Host.Step(114);
@@ -73,7 +73,7 @@ public class MenuTests : MenuGame {
 	public void IntroPlaysItsClipAndStartLoadsTheFirstLevel() {
 		Level.Managers();
 		IntroManagerScript intro = new GameObject("Intro").AddComponent<IntroManagerScript>();
-		intro.pffs = Panel();
+		intro.pffs = Level.Panel(null);
 		intro.audioClip = new AudioClip("intro");
 		Host.Step(1);
 		Assert.Same(intro.audioClip, Music().clip);
@@ -94,7 +94,7 @@ public class MenuTests : MenuGame {
 		Host.Step(1);
 		Assert.Same(title.audioClip, Music().clip);
 		OutroManagerScript outro = new GameObject("Outro").AddComponent<OutroManagerScript>();
-		outro.pffs = Panel();
+		outro.pffs = Level.Panel(null);
 		Press("Start", 2);
 		Host.Step(50);
 		Assert.Equal("Title", Scene());
@@ -146,7 +146,7 @@ public class MenuTests : MenuGame {
 		OptionsScript menu = Menu();
 		ContinueOptionScript cont = Option<ContinueOptionScript>(menu, 0);
 		cont.continueEnabled = new Sprite("on", Vector2.zero);
-		cont.pffs = Panel();
+		cont.pffs = Level.Panel(null);
 		menu.gameObject.SetActive(true);
 		Host.scene = "Title";
 		Host.Step(2);
@@ -175,7 +175,7 @@ public class MenuTests : MenuGame {
 		ControlsOptionScript controls = Option<ControlsOptionScript>(menu, 0);
 		ReturnOptionScript back = Option<ReturnOptionScript>(menu, -1);
 		RestartOptionScript restart = Option<RestartOptionScript>(menu, -2);
-		controls.pffs = back.pffs = restart.pffs = Panel();
+		controls.pffs = back.pffs = restart.pffs = Level.Panel(null);
 		Host.Step(1);
 		Assert.True(controls.action());
 		Host.Step(51);

@@ -3,12 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PickupTests : Game {
-	static Level StartLevel() {
-		Level.Start();
-		Host.Step(2);
-		return Level.current;
-	}
-
 	static readonly AudioClip coin = new AudioClip("coin");
 
 	static GameObject Give(GameObject prefab, BonusScript.BonusType type, Vector3 position) {
