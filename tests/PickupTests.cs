@@ -118,7 +118,6 @@ public class PickupTests : Game {
 		Host.Step(60);
 		Assert.False(l.player.GetComponent<Animator>().GetBool("Shot"));
 		pcss.currentCardShot = 3;
-		foreach (GameObject shot in shots) shot.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		l.player.GetComponent<Rigidbody2D>().velocity = new Vector2(-0.1f, 0);
 		Host.Step(1);
 		Press("Shot");
