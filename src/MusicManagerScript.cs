@@ -54,6 +54,7 @@ public class MusicManagerScript : SingletonScript<MusicManagerScript> {
 		audioClipNew = null;
 		AudioSource.Stop ();
 		AudioSource.clip = ac;
+		AudioSource.volume = 1f;
 		if (canPlay) {
 			AudioSource.Play ();
 		}
@@ -83,6 +84,9 @@ public class MusicManagerScript : SingletonScript<MusicManagerScript> {
 						} else {
 							AudioSource.Stop ();
 							yield return new WaitForSeconds (fadePause);
+							if (audioClipNew == null) {
+								continue;
+							}
 							AudioSource.clip = audioClipNew;
 							if (canPlay) {
 								AudioSource.Play ();

@@ -280,5 +280,16 @@ public class MenuTests : MenuGame {
 		Assert.True(Music().isPlaying);
 		Host.Step(150);
 		Assert.True(Music().volume >= 1f);
+		// A clip put on with play() during a fade, mid fade-out or in its pause, stays on at full volume.
+		foreach (int frames in new[] { 50, 140 }) {
+			mms.playFIFO(first, 1f);
+			Host.Step(frames);
+			AudioClip lose = new AudioClip("lose");
+			mms.play(lose);
+			Host.Step(150);
+			Assert.Same(lose, Music().clip);
+			Assert.Equal(1f, Music().volume);
+			Assert.True(Music().isPlaying);
+		}
 	}
 }
