@@ -53,6 +53,8 @@ public class CreatureMoveScripts : BoxMoveScript {
     }
 
 	private IEnumerator coroutineJumps() {
+		// Waits a frame, so that Start has rolled jumpDelay before the first wait.
+		yield return null;
         while (true) {
 			yield return new WaitForSeconds (jumpDelay);
 
