@@ -20,9 +20,8 @@ public class LevelManagerScript : MonoBehaviour {
 	public GameObject background;
 
 	void Awake() {
-		// A checkpoint with either coordinate at zero counts as unset, so a checkpoint lying on x
-		// = 0 or y = 0 is replaced by the marker position.
-		if (SingletonScript<GameManagerScript>.Instance.checkpoint.x == 0 || SingletonScript<GameManagerScript>.Instance.checkpoint.y == 0) {
+		// A checkpoint at (0, 0) counts as unset and is replaced by the marker position.
+		if (SingletonScript<GameManagerScript>.Instance.checkpoint.x == 0 && SingletonScript<GameManagerScript>.Instance.checkpoint.y == 0) {
 			SingletonScript<GameManagerScript>.Instance.checkpoint.x = goLevelMarker.transform.position.x;
 			SingletonScript<GameManagerScript>.Instance.checkpoint.y = goLevelMarker.transform.position.y;
         }
