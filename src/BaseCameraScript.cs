@@ -9,9 +9,9 @@ public class BaseCameraScript : MonoBehaviour {
 		Transform trans = GetComponent<Transform> ();
 
 		float currentRate = (float)Screen.width / (float)Screen.height;
-		float tagetRate = (float)GameManagerScript.NATIVE_WIDTH / (float)GameManagerScript.NATIVE_HEIGHT;
-		float tagetRateDelta = currentRate / tagetRate;
-		c.orthographicSize = (float)GameManagerScript.NATIVE_HEIGHT / tagetRateDelta / 2 / GameManagerScript.PIXEL_PER_UNIT;
+		float targetRate = (float)GameManagerScript.NATIVE_WIDTH / (float)GameManagerScript.NATIVE_HEIGHT;
+		float targetRateDelta = currentRate / targetRate;
+		c.orthographicSize = (float)GameManagerScript.NATIVE_HEIGHT / targetRateDelta / 2 / GameManagerScript.PIXEL_PER_UNIT;
 		float UIY = GameManagerScript.NATIVE_HEIGHT / GameManagerScript.PIXEL_PER_UNIT;
 		float cameraYOffsetNow = c.orthographicSize * 2f - UIY;
 		float cameraYOffsetTotal = -(cameraYOffsetNow / 2f);

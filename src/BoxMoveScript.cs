@@ -72,9 +72,9 @@ public abstract class BoxMoveScript : MonoBehaviour {
 		                       transform.position.z);
 
         // An optional DebugPoints child lets the probe endpoints be seen in the scene.
-        Transform debugPoinsTransform = transform.Find("DebugPoints");
-        if(debugPoinsTransform != null) {
-			GameObject goDebugPoints = debugPoinsTransform.gameObject;
+        Transform debugPointsTransform = transform.Find("DebugPoints");
+        if(debugPointsTransform != null) {
+			GameObject goDebugPoints = debugPointsTransform.gameObject;
 			// The array holds the DebugPoints transform and its descendants; FixedUpdate reads its
 			// first eight entries as marker positions.
 			pointsTransforms = goDebugPoints.GetComponentsInChildren <Transform> ();

@@ -22,8 +22,8 @@ public abstract class OptionScript : MonoBehaviour {
 		return animator.GetBool ("state");
 	}
 
-	protected void setAnimationState(bool animatiopnState)
+	protected void setAnimationState(bool animationState)
 	{
-		animator.SetBool ("state", animatiopnState);
+		animator.SetBool ("state", animationState);
 	}
 }
