@@ -40,7 +40,7 @@ public class CameraScript : MonoBehaviour {
 		float screenRatio = (float)Screen.width / (float)Screen.height;
 		const float targetRatio = 12f / 14f;
 		float scaleRatio = screenRatio / targetRatio;
-		thisCamera.orthographicSize = (16 * 14) / scaleRatio / 2 / 16;
+		thisCamera.orthographicSize = GameManagerScript.NATIVE_HEIGHT / scaleRatio / 2 / GameManagerScript.PIXEL_PER_UNIT;
 
 		// The camera center stays half a view (6 by 7 units) inside the map. The map runs right
 		// from mapX and down from mapY.
@@ -68,7 +68,7 @@ public class CameraScript : MonoBehaviour {
 			}
 		}
 		// Make Gamepad smaller for mobile
-		rtGamepad.sizeDelta = new Vector2(0f, -yAdjust * 2 * 16);
+		rtGamepad.sizeDelta = new Vector2(0f, -yAdjust * 2 * GameManagerScript.PIXEL_PER_UNIT);
 	}
 
 	void Update () {

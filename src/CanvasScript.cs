@@ -10,7 +10,7 @@ public class CanvasScript : MonoBehaviour {
 
 	void Start () {
 		canvasScaler = GetComponent<CanvasScaler>();
-		canvasScaler.scaleFactor = Screen.width / 192f;
-		canvasScaler.referencePixelsPerUnit = 16f;
+		canvasScaler.scaleFactor = Screen.width / GameManagerScript.NATIVE_WIDTH;
+		canvasScaler.referencePixelsPerUnit = GameManagerScript.PIXEL_PER_UNIT;
 	}
 }

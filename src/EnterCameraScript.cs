@@ -13,7 +13,7 @@ public class EnterCameraScript : MonoBehaviour {
 		float scaleRatio = screenRatio / targetRatio;
 		// This works out to 7 / scaleRatio. A 12:14 screen gets size 7, which shows 14 units tall,
 		// and wider screens get a smaller size so the width stays 12.
-		camera.orthographicSize = (16 * 14) / scaleRatio / 2 / 16;
+		camera.orthographicSize = GameManagerScript.NATIVE_HEIGHT / scaleRatio / 2 / GameManagerScript.PIXEL_PER_UNIT;
 		float yOff = 14;
 		float yAdjust = 0;
 		thisTransform.position = new Vector3 (thisTransform.position.x, thisTransform.position.y + yAdjust, thisTransform.position.z);
