@@ -14,7 +14,6 @@ public class EnterCameraScript : MonoBehaviour {
 		// This works out to 7 / scaleRatio. A 12:14 screen gets size 7, which shows 14 units tall,
 		// and wider screens get a smaller size so the width stays 12.
 		camera.orthographicSize = GameManagerScript.NATIVE_HEIGHT / scaleRatio / 2 / GameManagerScript.PIXEL_PER_UNIT;
-		float yOff = 14;
 		float yAdjust = 0;
 		thisTransform.position = new Vector3 (thisTransform.position.x, thisTransform.position.y + yAdjust, thisTransform.position.z);
 	}
