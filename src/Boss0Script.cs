@@ -10,7 +10,7 @@ public class Boss0Script : MonoBehaviour {
   Transform thisTransform;
   SpriteFlipScript sfs;
   SpawnerScript ss;
-  Animator a;
+  Animator anim;
   Rigidbody2D rb2d;
   
   DeathLivesScript dls;
@@ -34,7 +34,7 @@ public class Boss0Script : MonoBehaviour {
     thisTransform = GetComponent<Transform>();
     sfs = GetComponent<SpriteFlipScript>();
     ss = GetComponent<SpawnerScript>();
-    a = GetComponent<Animator>();
+    anim = GetComponent<Animator>();
     rb2d = GetComponent<Rigidbody2D>();
     dls = GetComponent<DeathLivesScript>();
   }
@@ -49,7 +49,7 @@ public class Boss0Script : MonoBehaviour {
 
   IEnumerator coroutineRage() {
     rage = true;
-    a.SetBool("rage", true);
+    anim.SetBool("rage", true);
     rb2d.isKinematic = true;
     dls.lives = dls.livesMax;
     yield return new WaitForSeconds(2.4f);
