@@ -29,8 +29,6 @@ public class EnemyTests : Game {
 		return go;
 	}
 
-	static AudioSource Sound() { return SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>(); }
-
 	[Fact]
 	public void CreaturesWalkTurnAtWallsAndBordersAndJumpOnlyWhenFree() {
 		Level.Start();
@@ -59,7 +57,7 @@ public class EnemyTests : Game {
 		Assert.InRange(minX, 6.39f, 6.5f);
 		Assert.True(boxedY < 1.41f);
 		Assert.InRange(firstJump, 26, 28);
-		Assert.Contains(Sound().oneShots, a => a.name == "hop");
+		Assert.Contains(Sounds(), a => a.name == "hop");
 	}
 
 	[Fact]
@@ -79,7 +77,7 @@ public class EnemyTests : Game {
 		GameObject[] spawned = Active("CardShot");
 		Assert.Equal(2, spawned.Length);
 		Assert.Equal("(-2.00, 1.00)", spawned[0].GetComponent<Rigidbody2D>().velocity.ToString());
-		Assert.Equal(2, Sound().oneShots.Count);
+		Assert.Equal(2, Sounds().Count);
 		Assert.Equal(-1f, go.transform.localScale.x);
 		ss.block = true;
 		Host.Step(25);
@@ -156,7 +154,7 @@ public class EnemyTests : Game {
 		boss.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 3);
 		Host.Step(300);
 		Assert.NotEmpty(Active("Score"));
-		Assert.Equal("rumble", Sound().oneShots[0].name);
+		Assert.Equal("rumble", Sounds()[0].name);
 	}
 
 	[Fact]
@@ -176,10 +174,10 @@ public class EnemyTests : Game {
 		Host.Step(51);
 		Assert.Equal(new[] { "(-7.00, 0.00)", "(-6.40, -0.90)", "(-6.40, 0.90)" }, Active("CardShot").Select(s => s.GetComponent<Rigidbody2D>().velocity.ToString()));
 		Assert.True(boss.GetComponent<Animator>().GetBool("Shot"));
-		Assert.Single(Sound().oneShots);
+		Assert.Single(Sounds());
 		boss.GetComponent<SpriteFlipScript>().facingRight = true;
 		Host.Step(60);
-		Assert.Single(Sound().oneShots);
+		Assert.Single(Sounds());
 
 		GameObject bonus = SingletonScript<PoolManagerScript>.Instance.create(Level.cardBonus, boss.transform.position, Quaternion.identity);
 		bonus.GetComponent<BonusScript>().type = BonusScript.BonusType.MaxLives1;
@@ -232,7 +230,7 @@ public class EnemyTests : Game {
 		Assert.Equal(0f, l.player.GetComponent<Rigidbody2D>().velocity.x);
 		Host.Step(1);
 		Assert.False((bool)bubble);
-		Assert.Equal("pop", Sound().oneShots.Last().name);
+		Assert.Equal("pop", Sounds().Last().name);
 	}
 
 	[Fact]
@@ -244,13 +242,13 @@ public class EnemyTests : Game {
 		l.player.transform.position = new Vector3(2, 3, 0);
 		Host.Step(50);
 		Assert.True(pad.GetComponent<Animator>().GetBool("active"));
-		Assert.Equal("boing", Sound().oneShots.Last().name);
+		Assert.Equal("boing", Sounds().Last().name);
 		pad.GetComponent<Animator>().Rebind();
 		crate.transform.position = new Vector3(2.9f, 3, 0);
 		crate.SetActive(true);
 		Host.Step(50);
 		Assert.True(pad.GetComponent<Animator>().GetBool("active"));
-		Assert.Single(Sound().oneShots);
+		Assert.Single(Sounds());
 	}
 
 	[Fact]

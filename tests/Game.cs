@@ -40,6 +40,11 @@ public abstract class Game {
 		Level.Show(go);
 		return go;
 	}
+
+	// The clips the sound manager has played, oldest first.
+	protected static System.Collections.Generic.List<AudioClip> Sounds() {
+		return SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>().oneShots;
+	}
 }
 
 public abstract class MenuGame : Game {
@@ -60,9 +65,5 @@ public abstract class MenuGame : Game {
 		Level.Show(go);
 		go.AddComponent<Animator>();
 		return go.AddComponent<T>();
-	}
-
-	protected static System.Collections.Generic.List<AudioClip> Sounds() {
-		return SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>().oneShots;
 	}
 }

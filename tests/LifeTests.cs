@@ -14,8 +14,6 @@ public class LifeTests : Game {
 		return t;
 	}
 
-	static AudioSource Sound() { return SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>(); }
-
 	[Fact]
 	public void DamagersHurtThePlayerWhoIsThenImmuneBlinksAndIsKnockedUp() {
 		Level l = StartLevel();
@@ -31,7 +29,7 @@ public class LifeTests : Game {
 		Assert.Equal(2, dlis.lives);
 		Assert.True(dlis.IsImmortal);
 		Assert.True(l.player.GetComponent<Rigidbody2D>().velocity.y > 0);
-		Assert.Equal("hurt", Sound().oneShots.Last().name);
+		Assert.Equal("hurt", Sounds().Last().name);
 		Assert.False(dlis.changeLives(1));
 		bool blinked = false;
 		for (int i = 0; i < 40; i++) {
@@ -74,7 +72,7 @@ public class LifeTests : Game {
 		Host.Step(1);
 		Assert.False((bool)dls);
 		Assert.Equal(new Vector3(3, 3, 0).ToString(), Assert.Single(Active("Blast")).transform.position.ToString());
-		Assert.Equal("crash", Sound().oneShots[0].name);
+		Assert.Equal("crash", Sounds()[0].name);
 
 		DeathScript kept = Spawn<DeathScript>("Kept", 0, 9, false);
 		kept.noDestroy = true;
@@ -204,7 +202,7 @@ public class LifeTests : Game {
 		Assert.Equal(new Vector2(6, 2).ToString(), gm.checkpoint.ToString());
 		Assert.Equal("Checkpoint1", gm.usedGlobalsNames[0]);
 		Assert.True(cp.GetComponent<Animator>().GetBool("used"));
-		Assert.Equal("bell", Sound().oneShots.Last().name);
+		Assert.Equal("bell", Sounds().Last().name);
 		Assert.True(gm.isSavesExist());
 
 		gm.reset();

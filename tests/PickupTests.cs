@@ -39,7 +39,7 @@ public class PickupTests : Game {
 		Give(Level.scoreBonus, BonusScript.BonusType.BigLive, at);
 		Assert.Equal(99, pbls.bigLives);
 		Assert.False(last.activeSelf);
-		Assert.Equal(8, SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>().oneShots.Count(c => c.name == "coin"));
+		Assert.Equal(8, Sounds().Count(c => c.name == "coin"));
 
 		GameObject key = SingletonScript<PoolManagerScript>.Instance.create(Level.keyBonus, at, Quaternion.identity);
 		key.GetComponent<BonusScript>().bssParent = l.bonusSet;
@@ -110,7 +110,7 @@ public class PickupTests : Game {
 		Assert.Equal(new[] { "(7.00, 0.00)", "(6.40, -0.90)", "(6.40, 0.90)" }, shots.Select(s => s.GetComponent<Rigidbody2D>().velocity.ToString()));
 		Assert.Equal(2.75f, shots[0].transform.position.x, 1);
 		Assert.True(l.player.GetComponent<Animator>().GetBool("Shot"));
-		Assert.Equal("shot", SingletonScript<SoundManagerScript>.Instance.GetComponent<AudioSource>().oneShots[0].name);
+		Assert.Equal("shot", Sounds()[0].name);
 		Host.Step(10);
 		Press("Shot");
 		Host.Step(1);
