@@ -122,15 +122,16 @@ namespace UnityEngine {
 
 		internal static void Step() {
 			List<BoxCollider2D> all = Colliders().ToList();
+			Dictionary<BoxCollider2D, Rigidbody2D> bodies = all.ToDictionary(c => c, BodyOf);
 			foreach (Rigidbody2D body in Host.Active<Rigidbody2D>()) {
 				if (body.isKinematic) continue;
 				body.velocity.y += GRAVITY * body.gravityScale * Host.FRAME_SECONDS;
-				List<BoxCollider2D> own = all.Where(c => !c.isTrigger && BodyOf(c) == body).ToList();
-				List<BoxCollider2D> others = all.Where(c => !c.isTrigger && BodyOf(c) != body).ToList();
+				List<BoxCollider2D> own = all.Where(c => !c.isTrigger && bodies[c] == body).ToList();
+				List<BoxCollider2D> others = all.Where(c => !c.isTrigger && bodies[c] != body).ToList();
 				Move(body, own, others, 0);
 				Move(body, own, others, 1);
 			}
-			Contacts(Colliders().ToList());
+			Contacts(all, bodies);
 		}
 
 		// A move into a solid box stops at its face and zeroes that part of the velocity.
@@ -155,12 +156,11 @@ namespace UnityEngine {
 		}
 
 		// Pairs in contact (overlap or touch) with a body on at least one side get their messages.
-		static void Contacts(List<BoxCollider2D> all) {
+		static void Contacts(List<BoxCollider2D> all, Dictionary<BoxCollider2D, Rigidbody2D> bodies) {
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++) {
 				for (int j = i + 1; j < all.Count; j++) {
-					Rigidbody2D ba = BodyOf(all[i]), bb = BodyOf(all[j]);
-					if (ba == bb || GetIgnoreCollision(all[i], all[j])) continue;
+					if (bodies[all[i]] == bodies[all[j]] || GetIgnoreCollision(all[i], all[j])) continue;
 					float[] A = Box(all[i], 0), B = Box(all[j], 0);
 					if (Overlap(A, B, 0, EPSILON) && Overlap(A, B, 1, EPSILON)) now.Add((all[i], all[j]));
 				}
